@@ -309,9 +309,51 @@ namespace TextPipeEngine
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(pContainer));
         }
         
+        /// <summary>
+        /// The event interface's accessors, each passing its handler to the add or remove method
+        /// of the same name.
+        /// </summary>
+        event IFilterWindowEvents_onSavedEventHandler IFilterWindowEvents_Event.onSaved {
+            add { add_onSaved(value); }
+            remove { remove_onSaved(value); }
+        }
+        
+        event IFilterWindowEvents_onFileProgressEventHandler IFilterWindowEvents_Event.onFileProgress {
+            add { add_onFileProgress(value); }
+            remove { remove_onFileProgress(value); }
+        }
+        
+        event IFilterWindowEvents_onTaskProgressEventHandler IFilterWindowEvents_Event.onTaskProgress {
+            add { add_onTaskProgress(value); }
+            remove { remove_onTaskProgress(value); }
+        }
+        
         public void Dispose() {
             Finalize();
             System.GC.SuppressFinalize(this);
+        }
+        
+        /// <summary>
+        /// Detaches every helper still in the list, releases the connection point and leaves both
+        /// fields null, so no handler is called once the provider is disposed.
+        /// </summary>
+        public void Finalize() {
+            int index;
+            IFilterWindowEvents_SinkHelper helper;
+            lock (this)
+            {
+                if ((m_ConnectionPoint != null)) {
+                    index = 0;
+                    while ((index < m_aEventSinkHelpers.Count)) {
+                        helper = ((IFilterWindowEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                        index = (index + 1);
+                    }
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
         }
     }
     
@@ -359,6 +401,29 @@ namespace TextPipeEngine
         public void Dispose() {
             Finalize();
             System.GC.SuppressFinalize(this);
+        }
+        
+        /// <summary>
+        /// Detaches every helper still in the list, releases the connection point and leaves both
+        /// fields null, so no handler is called once the provider is disposed.
+        /// </summary>
+        public void Finalize() {
+            int index;
+            ITPscriptInterfaceEvents_SinkHelper helper;
+            lock (this)
+            {
+                if ((m_ConnectionPoint != null)) {
+                    index = 0;
+                    while ((index < m_aEventSinkHelpers.Count)) {
+                        helper = ((ITPscriptInterfaceEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                        m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                        index = (index + 1);
+                    }
+                    Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
         }
     }
     
