@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 namespace TextPipeEngine {
     [ComImport, Guid("46E80E57-1A98-48C3-82ED-FA7274140C9C"), TypeLibType(TypeLibTypeFlags.FDispatchable), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -50,32 +51,45 @@ namespace TextPipeEngine {
     [Guid("DD9FA850-DB00-49B4-9D7E-DD9C7024B1FF"), ComImport, ClassInterface(ClassInterfaceType.None), ComSourceInterfaces("TextPipeEngine.ITPscriptInterfaceEvents\0\0")]
     public class TPscriptInterfaceClass : ITPscriptInterface, TPscriptInterface, ITPscriptInterfaceEvents_Event {
         [DispId(7)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void terminateTextPipe();
         [DispId(3)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void logError([In, MarshalAs(UnmanagedType.BStr)] string messageText);
         [DispId(4)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void logInfo([In, MarshalAs(UnmanagedType.BStr)] string messageText);
         [DispId(5)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void terminate();
         [DispId(6)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string getGlobalVar([In, MarshalAs(UnmanagedType.BStr)] string Name);
         [DispId(8)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void setGlobalVar([In, MarshalAs(UnmanagedType.BStr)] string Name, [In, MarshalAs(UnmanagedType.BStr)] string Value);
         [DispId(10)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void flushSubFilters();
         [DispId(11)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void initSubFilters();
         [DispId(12)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         [return: MarshalAs(UnmanagedType.BStr)]
         public virtual extern string subFilterEntireText([In, MarshalAs(UnmanagedType.BStr)] string inputText);
         [DispId(9)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void subFilterChunk([In, MarshalAs(UnmanagedType.BStr)] string inputString);
         [DispId(2)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void logWarning([In, MarshalAs(UnmanagedType.BStr)] string messageText);
         [DispId(13)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void alert([In, MarshalAs(UnmanagedType.BStr)] string message);
         [DispId(16)]
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         public virtual extern void finishedWithFile();
     }
 }
