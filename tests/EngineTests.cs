@@ -166,8 +166,7 @@ namespace TextPipeEngine.Tests
             Write("b.txt", "old b");
             Write("c.log", "old c");
             Write("list.txt", PathOf("c.log") + "\n");
-            window.addFile(PathOf("*.txt"));
-            window.addFileList(PathOf("list.txt"));
+            window.addFile(PathOf("missing.txt"));
             window.clearAllFiles();
             window.addFile(PathOf("?.txt"));
             window.addFileList(PathOf("list.txt"));
