@@ -40,13 +40,13 @@ namespace TextPipeEngine.StandIn
             return filters.Count;
         }
 
-        /// <summary>Runs the text through a filter list: only the replace filter changes it.</summary>
+        /// <summary>Runs the text through a filter list: only the replace filter changes it, and one with an empty search text finds nothing.</summary>
         static string Run(List<string[]> list, string text)
         {
             if (list == null)
                 throw new InvalidOperationException("No compiled filter: call compileFilter first.");
             foreach (string[] entry in list)
-                if (entry[0] == nameof(addReplaceFilter))
+                if (entry[0] == nameof(addReplaceFilter) && entry[1].Length > 0)
                     text = text.Replace(entry[1], entry[2]);
             return text;
         }
@@ -260,10 +260,12 @@ namespace TextPipeEngine.StandIn
             foreach (string spec in fileSpecs)
             {
                 string name = Path.GetFileName(spec);
-                if (name.IndexOfAny(new[] { '*', '?' }) < 0)
+                string folder = Path.GetDirectoryName(Path.GetFullPath(spec));
+                // A wildcard in a missing folder stays as it is, so that execute reports it as a missing input.
+                if (name.IndexOfAny(new[] { '*', '?' }) < 0 || !Directory.Exists(folder))
                     yield return spec;
                 else
-                    foreach (string file in Directory.GetFiles(Path.GetDirectoryName(Path.GetFullPath(spec)), name).OrderBy(file => file))
+                    foreach (string file in Directory.GetFiles(folder, name).OrderBy(file => file))
                         yield return file;
             }
         }
@@ -274,7 +276,7 @@ namespace TextPipeEngine.StandIn
 
         /// <summary>
         /// Runs the filter list over each file, or over the clipboard when files is null. A trial run
-        /// writes nothing; clipboard output replaces the clipboard once all inputs are done.
+        /// writes no file; clipboard output replaces the clipboard once all inputs are done.
         /// </summary>
         bool Execute(List<string> files)
         {

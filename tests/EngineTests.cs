@@ -155,6 +155,9 @@ namespace TextPipeEngine.Tests
             var output = new MemoryStream();
             window.processStream(input, output);
             Assert.Equal("three stream", Encoding.UTF8.GetString(output.ToArray()));
+
+            window.addReplaceFilter("", "never", 0);
+            Assert.Equal("three", window.processString("one"));
         }
 
         [Fact]
@@ -188,6 +191,11 @@ namespace TextPipeEngine.Tests
             Assert.False(window.execute());
             Assert.Contains("missing.txt", window.lastError());
             Assert.False(window.isRunning());
+
+            window.clearAllFiles();
+            window.addFile(PathOf("missing/*.txt"));
+            Assert.False(window.execute());
+            Assert.Contains("missing/*.txt", window.lastError());
         }
 
         [Fact]
