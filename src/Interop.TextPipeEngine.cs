@@ -44,9 +44,9 @@ namespace TextPipeEngine
         /// Passes the engine's string argument unchanged to the saved handler. A helper created for
         /// one of the progress events has no saved handler and ignores the call.
         /// </summary>
-        public void onSaved(string a) {
+        public void onSaved(string newName) {
             if (m_onSavedDelegate != null) {
-                m_onSavedDelegate(a);
+                m_onSavedDelegate(newName);
                 return;
             }
             return;
@@ -56,17 +56,17 @@ namespace TextPipeEngine
         /// Passes the engine's integer unchanged to the file-progress handler, if this helper was
         /// created for that event.
         /// </summary>
-        public void onFileProgress(int a) {
+        public void onFileProgress(int percent) {
             if (m_onFileProgressDelegate != null) {
-                m_onFileProgressDelegate(a);
+                m_onFileProgressDelegate(percent);
                 return;
             }
             return;
         }
         
-        public void onTaskProgress(int a) {
+        public void onTaskProgress(int percent) {
             if (m_onTaskProgressDelegate != null) {
-                m_onTaskProgressDelegate(a);
+                m_onTaskProgressDelegate(percent);
                 return;
             }
             return;
