@@ -4,7 +4,7 @@ namespace TextPipeEngine
 {
     [global::System.Runtime.InteropServices.GuidAttribute("A0C8B926-E320-4E53-9666-9F06D836D218")]
     [global::System.Runtime.InteropServices.ComSourceInterfacesAttribute("TextPipeEngine.IFilterWindowEvents\0\0")]
-    [global::System.Runtime.InteropServices.ClassInterfaceAttribute((short)0)]
+    [global::System.Runtime.InteropServices.ClassInterfaceAttribute(global::System.Runtime.InteropServices.ClassInterfaceType.None)]
     [global::System.Runtime.InteropServices.ComImportAttribute()]
     public class FilterWindowClass : IFilterWindow, FilterWindow, IFilterWindowEvents_Event
     {

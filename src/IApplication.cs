@@ -1,7 +1,7 @@
 namespace TextPipeEngine {
     using System.Runtime.InteropServices;
 
-    [TypeLibType(4160)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     [Guid("8D0BB189-B663-4036-9152-A0C324510F2D")]
     [ComImport()]
     public interface IApplication {

@@ -4,7 +4,7 @@ namespace TextPipeEngine
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    [ComImport, Guid("2145A51F-9DDB-41CA-B9B5-1EE100CD3811"), TypeLibType(0x1040)]
+    [ComImport, Guid("2145A51F-9DDB-41CA-B9B5-1EE100CD3811"), TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     public interface IFilterWindow
     {
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x2b)]
