@@ -117,7 +117,7 @@ namespace TextPipeEngine
             Guid g;
             g = new Guid("46E80E57-1A98-48C3-82ED-FA7274140C9C");
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            this.m_ConnectionPoint = ((IConnectionPoint)(pCP));
+            this.m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         
@@ -137,7 +137,6 @@ namespace TextPipeEngine
                     Init();
                 }
                 helper = new IFilterWindowEvents_SinkHelper();
-                cookie = 0;
                 m_ConnectionPoint.Advise(helper, out cookie);
                 helper.m_dwCookie = cookie;
                 helper.m_onSavedDelegate = handler;
@@ -153,14 +152,11 @@ namespace TextPipeEngine
         /// </summary>
         public void remove_onSaved(IFilterWindowEvents_onSavedEventHandler handler) {
             int index;
-            int cookie;
             IFilterWindowEvents_SinkHelper helper;
             lock (this)
             {
                 if ((m_aEventSinkHelpers != null)) {
                     index = 0;
-                    cookie = 0;
-                    helper = null;
                     while ((index < m_aEventSinkHelpers.Count)) {
                         helper = ((IFilterWindowEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                         // The null test skips helpers created for the progress events, whose saved
@@ -168,8 +164,7 @@ namespace TextPipeEngine
                         if (((helper.m_onSavedDelegate != null) 
                                     && (helper.m_onSavedDelegate.Equals(handler) == true))) {
                             m_aEventSinkHelpers.RemoveAt(index);
-                            cookie = helper.m_dwCookie;
-                            m_ConnectionPoint.Unadvise(cookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             // The connection stays open while other helpers remain. Once the list
                             // is empty, the COM reference is released and both fields become null,
                             // so the next add runs Init again. Example: add A, add B, remove A
@@ -203,7 +198,6 @@ namespace TextPipeEngine
                     Init();
                 }
                 helper = new IFilterWindowEvents_SinkHelper();
-                cookie = 0;
                 m_ConnectionPoint.Advise(helper, out cookie);
                 helper.m_dwCookie = cookie;
                 helper.m_onFileProgressDelegate = handler;
@@ -217,21 +211,17 @@ namespace TextPipeEngine
         /// </summary>
         public void remove_onFileProgress(IFilterWindowEvents_onFileProgressEventHandler handler) {
             int index;
-            int cookie;
             IFilterWindowEvents_SinkHelper helper;
             lock (this)
             {
                 if ((m_aEventSinkHelpers != null)) {
                     index = 0;
-                    cookie = 0;
-                    helper = null;
                     while ((index < m_aEventSinkHelpers.Count)) {
                         helper = ((IFilterWindowEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                         if (((helper.m_onFileProgressDelegate != null) 
                                     && (helper.m_onFileProgressDelegate.Equals(handler) == true))) {
                             m_aEventSinkHelpers.RemoveAt(index);
-                            cookie = helper.m_dwCookie;
-                            m_ConnectionPoint.Unadvise(cookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             if ((m_aEventSinkHelpers.Count > 0)) {
                                 break;
                             }
@@ -258,7 +248,6 @@ namespace TextPipeEngine
                     Init();
                 }
                 helper = new IFilterWindowEvents_SinkHelper();
-                cookie = 0;
                 m_ConnectionPoint.Advise(helper, out cookie);
                 helper.m_dwCookie = cookie;
                 helper.m_onTaskProgressDelegate = handler;
@@ -272,21 +261,17 @@ namespace TextPipeEngine
         /// </summary>
         public void remove_onTaskProgress(IFilterWindowEvents_onTaskProgressEventHandler handler) {
             int index;
-            int cookie;
             IFilterWindowEvents_SinkHelper helper;
             lock (this)
             {
                 if ((m_aEventSinkHelpers != null)) {
                     index = 0;
-                    cookie = 0;
-                    helper = null;
                     while ((index < m_aEventSinkHelpers.Count)) {
                         helper = ((IFilterWindowEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                         if (((helper.m_onTaskProgressDelegate != null) 
                                     && (helper.m_onTaskProgressDelegate.Equals(handler) == true))) {
                             m_aEventSinkHelpers.RemoveAt(index);
-                            cookie = helper.m_dwCookie;
-                            m_ConnectionPoint.Unadvise(cookie);
+                            m_ConnectionPoint.Unadvise(helper.m_dwCookie);
                             if ((m_aEventSinkHelpers.Count > 0)) {
                                 break;
                             }
@@ -390,7 +375,7 @@ namespace TextPipeEngine
             Guid g;
             g = new Guid("25858565-0831-47A5-8638-631EBDF1EDC4");
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pCP);
-            this.m_ConnectionPoint = ((IConnectionPoint)(pCP));
+            this.m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         
